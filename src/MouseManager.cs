@@ -78,13 +78,14 @@ public class MouseManager : MonoBehaviour
         }
         else
         {
-            // Zoom stops once the size reaches zero or below, and stays stopped.
-            if(Camera.main.orthographicSize <= 0)
+            // A zoom step that would take the size to zero or below is not taken.
+            float orthographicSize = Camera.main.orthographicSize + Input.GetAxis("Mouse ScrollWheel") * 0.5f;
+            if(orthographicSize <= 0)
             {
                 return;
             }
 
-            Camera.main.orthographicSize += Input.GetAxis("Mouse ScrollWheel") * 0.5f;
+            Camera.main.orthographicSize = orthographicSize;
         }
 
     }

@@ -7,7 +7,7 @@ public class TileInfo : MonoBehaviour
 {
     [SerializeField]
     bool isActive;
-    public bool IsActive { get; set; }
+    public bool IsActive { get { return isActive; } set { isActive = value; } }
 
     public int column;
     public int row;

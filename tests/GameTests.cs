@@ -186,9 +186,9 @@ public class GameTests
     }
 
     [Fact]
-    public void ZoomStopsOnceTheSizeReachesZero()
+    public void ZoomNeverTakesTheSizeToZeroAndStillWorksAfter()
     {
         Play("scroll -10", "scroll 1");
-        Assert.Equal(0, game.camera.orthographicSize);
+        Assert.Equal(5.5f, game.camera.orthographicSize);
     }
 }
