@@ -44,7 +44,7 @@ public class GameScene
         grid = new GameObject("Grid").AddComponent<GridInfo>();
         grid.resourceManager = resourceManager;
         resourceManager.gridInfo = grid;
-        // In the order SetTile reads them.
+        // In the order GetTilePrefab reads them.
         grid.tilePrefab = new[] { Prefab("ActiveTile", 0), Prefab("CenterTile", 0), Prefab("MineTile", 1),
             Prefab("PowerStationTile", 2) };
 

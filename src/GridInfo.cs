@@ -49,7 +49,7 @@ public class GridInfo : MonoBehaviour
         {
             return;
         }
-        GameObject gameObjectToCreate = SetTile(tileType);
+        GameObject gameObjectToCreate = GetTilePrefab(tileType);
         // Grid coordinates times tile size give world position; z of -2 places tiles at a fixed
         // depth.
         Vector3 position = new Vector3(column * size.x, row * size.y, -2f);
@@ -71,7 +71,7 @@ public class GridInfo : MonoBehaviour
     /// <summary>
     /// Unknown type names fall back to the open-tile prefab.
     /// </summary>
-    private GameObject SetTile(string TileType)
+    private GameObject GetTilePrefab(string TileType)
     {
         if (TileType == "ActiveTile")
         {
